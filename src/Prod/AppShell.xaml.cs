@@ -1,0 +1,11 @@
+using NextRoll.Database;
+
+namespace NextRoll;
+
+public partial class AppShell : Shell
+{
+	public AppShell(RollDb databse)
+	{
+		InitializeComponent();
+	}
+}
