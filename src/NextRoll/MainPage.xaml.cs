@@ -192,11 +192,8 @@ namespace NextRoll
 
                 else if (newColumn > 10)
                 {
-                    newRow = newRow + (newColumn - 10);
-                    newColumn = 10;
-
-                    SetPlayerMarker(newRow, newColumn); 
-                    currentRow = newRow; currentColumn = newColumn;
+                    SetPlayerMarker(0, 10); // turn the corner, then move on by the rest (a round of the board is 40 squares)
+                    MoveMarkerBy((newColumn - 10) % 40);
                 }
             }
 
@@ -212,11 +209,8 @@ namespace NextRoll
                 }
                 else if (newRow > 10)
                 {
-                    newColumn = currentColumn - (newRow - 10);
-                    newRow = 10;
-
-                    SetPlayerMarker(newRow, newColumn);
-                    currentRow = newRow; currentColumn = newColumn;
+                    SetPlayerMarker(10, 10);
+                    MoveMarkerBy((newRow - 10) % 40);
                 }
 
             }
@@ -234,12 +228,8 @@ namespace NextRoll
 
                 else if (newColumn < 0)
                 {
-                    newRow = (currentColumn - numPlaces) + 10;
-                    newColumn = 0;
-                    currentColumn = newColumn;
-
-                    SetPlayerMarker(newRow, newColumn);
-                    currentRow = newRow; 
+                    SetPlayerMarker(10, 0);
+                    MoveMarkerBy(-newColumn % 40);
                 }
 
             }
@@ -257,11 +247,8 @@ namespace NextRoll
 
                 else if (newRow < 0)
                 {
-                    newColumn = -1 * newRow;
-                    newRow = 0;
-
-                    SetPlayerMarker(newRow, newColumn);
-                    currentRow = newRow; currentColumn = newColumn;
+                    SetPlayerMarker(0, 0);
+                    MoveMarkerBy(-newRow % 40);
                 }
              
             }

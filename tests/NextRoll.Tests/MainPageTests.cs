@@ -76,6 +76,12 @@ public class MainPageTests
 		Insert("5");
 		Click(page, "Show Next Postion");
 		Assert.Equal((7, 0), Marker());
+
+		Answer("Confirm Roll", "Yes");
+		Insert("17");
+		Tap(0, 5);
+		Click(page, "Show Next Postion");
+		Assert.Equal((10, 8), Marker());
 	}
 
 	[Fact]
