@@ -256,7 +256,7 @@ namespace NextRoll
 
 
 
-        private void MoveMarkerButton2_Clicked(object sender, EventArgs e) // MoveMarkerBy Roll Value 
+        private void ShowNextPositionButton_Clicked(object sender, EventArgs e) // MoveMarkerBy Roll Value 
         {
             var firstRoll = _database.GetFirstRoll();
             if (firstRoll != null)
@@ -278,7 +278,7 @@ namespace NextRoll
             }
 
         }
-        private async void MoveMarkerButton3_Clicked(object sender, EventArgs e)
+        private async void ConfirmRollButton_Clicked(object sender, EventArgs e)
         {
             Roll firstRoll = _database.GetFirstRoll();
             bool answer = await Application.Current.MainPage.DisplayAlert("Confirmation", "Are you sure you have rolled?", "Yes", "No");
