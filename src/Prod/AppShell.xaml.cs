@@ -4,7 +4,7 @@ namespace NextRoll;
 
 public partial class AppShell : Shell
 {
-	public AppShell(RollDb databse)
+	public AppShell(RollDb database)
 	{
 		InitializeComponent();
 	}
